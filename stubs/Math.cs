@@ -66,7 +66,7 @@ namespace UnityEngine
     {
         public static float deltaTime => 0.02f;
         // Frames run since the start; the host prints the time from it.
-        public static int frameCount;
+        internal static int frameCount;
         public static float time => frameCount * deltaTime;
     }
 }
