@@ -43,18 +43,17 @@ public static class Program
         var explosion = new GameObject("explosion");
         var projectile = new GameObject("projectile", "Projectile", new Collider { size = new Vector3(0.2f, 0.2f, 0.2f), isTrigger = true }, new Projectile { explosion = explosion.transform });
 
+        var turret = new GameObject("turret");
+        var firePoint = new GameObject("fire point");
+        firePoint.transform.SetParent(turret.transform);
+        firePoint.transform.localPosition = new Vector3(0, 1, -1.5f); // In front of the robot's collider, along the turret's -z
         var robotSound = new AudioSource();
         var robot = new GameObject("robot", "Robot", new Collider { center = new Vector3(0, 1, 0), size = new Vector3(1.6f, 2, 1.6f) }, robotSound, new Enemy
         {
-            sndSource = robotSound, projectile = (Projectile)projectile.GetComponent("Projectile"), explosion = explosion.transform,
+            sndSource = robotSound, firePoint = firePoint.transform, projectile = (Projectile)projectile.GetComponent("Projectile"), explosion = explosion.transform,
             sndFire = new AudioClip { name = "fire" }, sndExplosion = new AudioClip { name = "explosion" },
         });
-        var turret = new GameObject("turret");
-        var firePoint = new GameObject("fire point");
         turret.transform.SetParent(robot.transform);
-        firePoint.transform.SetParent(turret.transform);
-        firePoint.transform.localPosition = new Vector3(0, 1, -1.5f); // In front of the robot's collider, along the turret's -z
-        ((Enemy)robot.GetComponent("Enemy")).firePoint = firePoint.transform;
 
         var playerSound = new AudioSource();
         var playerAnims = new Animation();

@@ -25,11 +25,11 @@ namespace UnityEngine
         {
             bool downUndone = false;
             Vector3[] steps = { new Vector3(motion.x, 0, 0), new Vector3(0, motion.y, 0), new Vector3(0, 0, motion.z) };
+            List<Collider> solid = Scene.Components<Collider>().FindAll(c => !c.isTrigger && c.gameObject != gameObject);
             foreach (Vector3 step in steps)
             {
                 if (step.magnitude == 0)
                     continue;
-                List<Collider> solid = Scene.Components<Collider>().FindAll(c => !c.isTrigger && c.gameObject != gameObject);
                 List<Collider> before = solid.FindAll(Overlaps);
                 Vector3 from = transform.position;
                 transform.position = from + step;

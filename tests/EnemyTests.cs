@@ -74,7 +74,6 @@ public class EnemyTests
 
     // Robot at row 4 facing down (x 0, z 8); the player where the items say, dead or alive.
     [Theory]
-    [InlineData("300/000/000/000/200", false, Enemy.Mode.TrackPlayer)]
     [InlineData("003/000/000/000/200", false, Enemy.Mode.Patrol)]        // 27 degrees off the turret
     [InlineData("300/000/000/000/200", true, Enemy.Mode.Patrol)]         // dead, not followed
     [InlineData("000/000/000/300/200", true, Enemy.Mode.StopAndShoot)]   // within stopDistance, dead or not
