@@ -82,7 +82,7 @@ public class Enemy : Actor
                 if (projectile != null && fireDelay <= 0 && Quaternion.Angle(turretTransform.rotation, toPlayerRot) < maxAngle/3 && !playerObj.IsDead())
                 {
                     sndSource.PlayOneShot(sndFire);
-                    Projectile obj = (Projectile)Instantiate(projectile, firePoint.position, firePoint.rotation);
+                    Instantiate(projectile, firePoint.position, firePoint.rotation);
                 
                     // level.fireDelay is shared by all robots. After another robot's shot, wait at
                     // least for the shared delay and at least two thirds of the own interval, 0.22
