@@ -201,7 +201,7 @@ public class Enemy : Actor
     {
         // Two seconds until Respawn removes the robot; HitByMissile ignores hits meanwhile.
         dead = 2.0f;
-        Instantiate(explosion, transform.position + new Vector3(0, 1, 0), Quaternion.identity);
+        Instantiate(explosion, transform.position + Vector3.up, Quaternion.identity);
         sndSource.PlayOneShot(sndExplosion);
     }
     
