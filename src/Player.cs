@@ -7,7 +7,7 @@ using UnityEngine;
 public class Player : MonoBehaviour
 {
     // Config settings for this actor in the editor
-    public float gravity = 10.0f; // These values should deviate from CharacterContoller defaults as little as possible to prevent sliding
+    public float gravity = 10.0f; // These values should deviate from CharacterController defaults as little as possible to prevent sliding
     public float accel = 0.9f;
     public float speed = 2.0f;
     public float jumpSpeed = 2.0f;
