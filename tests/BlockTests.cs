@@ -22,7 +22,7 @@ public class BlockTests
     [Fact]
     public void ALiftedBoxKeepsItsMarkUntilItRestsAtItsHeight()
     {
-        Load(Level("11100001/11100001", "00000002/31000000"));
+        Load(WithABox);
         Box.transform.position = new Vector3(4, 4, 2);
         Run(0.02f);
         Assert.Equal((1, 0), (Mark(1, 1), Mark(2, 1)));

@@ -31,11 +31,7 @@ public static class Game
         return printed;
     }
 
-    public static void Run(float seconds)
-    {
-        for (int frames = (int)Math.Round(seconds / Time.deltaTime); frames > 0; --frames)
-            Scene.Frame();
-    }
+    public static void Run(float seconds) { RunUntil(() => false, seconds); }
 
     public static void RunUntil(Func<bool> done, float seconds)
     {
@@ -45,6 +41,9 @@ public static class Game
 
     // A robot on an island far from the player, so that the level goes on and nobody is seen.
     public static readonly string Quiet = Level("11100001/11100001", "00000002/03000000");
+
+    // The same with a box at x 2 beside the player at x 0, on row 1.
+    public static readonly string WithABox = Level("11100001/11100001", "00000002/31000000");
 
     public static T Get<T>(string tag) where T : Component => (T)GameObject.FindGameObjectWithTag(tag)?.GetComponent(typeof(T).Name);
     public static LevelMap Map => Get<LevelMap>("Level");

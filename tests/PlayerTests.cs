@@ -5,9 +5,6 @@ using static Game;
 
 public class PlayerTests
 {
-    // The player at x 0 and a box at x 2, on row 1.
-    static readonly string Pushing = Level("11100001/11100001", "00000002/31000000");
-
     [Fact]
     public void KeysMoveAndTurnThePlayerAndJumpFromTheGround()
     {
@@ -64,7 +61,7 @@ public class PlayerTests
     [Fact]
     public void WalkingIntoABoxPushesIt()
     {
-        Load(Pushing);
+        Load(WithABox);
         Input.axes["Horizontal"] = 1;
         Run(2);
         Assert.True(Box.transform.position.x > 2.5f);

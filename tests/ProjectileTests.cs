@@ -34,7 +34,7 @@ public class ProjectileTests
     [Fact]
     public void ProjectilesPassThroughEachOtherButExplodeOnABox()
     {
-        Load(Level("11100001/11100001", "00000002/31000000"));
+        Load(WithABox);
         Projectile toBox = Fire(new Vector3(2, 1, 6), 0);
         Projectile away = Fire(new Vector3(2, 1, 6), 180);
         Run(0.5f);
